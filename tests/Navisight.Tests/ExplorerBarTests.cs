@@ -90,6 +90,13 @@ namespace Navisight.Tests {
 			return pane;
 		}
 
+		internal static Bitmap Filled(int size, Color color) {
+			Bitmap bitmap = new Bitmap(size, size);
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+				graphics.Clear(color);
+			return bitmap;
+		}
+
 		private static Point Center(Rectangle bounds) {
 			return new Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2);
 		}
@@ -140,11 +147,7 @@ namespace Navisight.Tests {
 		[Fact]
 		public void PaneBodyDrawsItsWatermarkWithoutTiling() {
 			renderer.ColorScheme = WindowsXPColorScheme.LunaOlive;
-			Bitmap watermark = new Bitmap(20, 20);
-			using (Graphics graphics = Graphics.FromImage(watermark))
-				graphics.Clear(Color.Black);
-			first.BackgroundImage = watermark;
-			first.Width = 100;
+			first.BackgroundImage = Filled(20, Color.Black);
 			using (Bitmap body = new Bitmap(first.Width, first.Height)) {
 				first.DrawToBitmap(body, new Rectangle(Point.Empty, body.Size));
 				Assert.Equal(Color.FromArgb(246, 246, 236).ToArgb(), body.GetPixel(5, 5).ToArgb());
@@ -200,10 +203,7 @@ namespace Navisight.Tests {
 		[Fact]
 		public void RightToLeftHeadersAreDrawnMirrored() {
 			bar.RightToLeft = RightToLeft.Yes;
-			Bitmap icon = new Bitmap(16, 16);
-			using (Graphics graphics = Graphics.FromImage(icon))
-				graphics.Clear(Color.Red);
-			first.Image = icon;
+			first.Image = Filled(16, Color.Red);
 			using (Bitmap bitmap = bar.PaintNow()) {
 				Assert.Equal("start rtl", renderer.Sessions[0]);
 				Rectangle header = renderer.HeaderBounds["First"];

@@ -133,12 +133,10 @@ namespace Navisight.Tests {
 				renderer.PaintCategoryBackground(graphics, new Rectangle(10, 10, 20, 20));
 				Assert.Equal(SystemColors.Window.ToArgb(), bitmap.GetPixel(20, 20).ToArgb());
 
-				Bitmap icon = new Bitmap(32, 32);
+				Bitmap icon = ExplorerBarTests.Filled(32, Color.Red);
 				Assert.Equal(36, renderer.MeasureCategorySize(graphics, Control.DefaultFont, icon, "Mail", 100));
 				Assert.True(renderer.MeasureCategorySize(graphics, Control.DefaultFont, null, "Mail", 100) < 36);
 
-				using (Graphics iconGraphics = Graphics.FromImage(icon))
-					iconGraphics.Clear(Color.Red);
 				renderer.PaintCategoryHeader(graphics, Control.DefaultFont, icon, "Mail", new Rectangle(0, 60, 100, 36), DrawItemState.None, true, false);
 				Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(90, 78).ToArgb());
 				Assert.Equal(SystemColors.Control.ToArgb(), bitmap.GetPixel(4, 62).ToArgb());

@@ -131,7 +131,7 @@ namespace Garvelix.Navisight.Rendering {
 				imageHeight = image.Height;
 				width -= image.Width + 4;
 			}
-			int textHeight = (int)Math.Ceiling(graphics.MeasureString(text, font, Math.Max(width, 1)).Height);
+			int textHeight = (int)Math.Ceiling(graphics.MeasureString(text, font, width).Height);
 			return Math.Max(imageHeight, textHeight) + 4;
 		}
 
