@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Garvelix.Navisight.Rendering;
@@ -68,10 +69,22 @@ namespace Garvelix.Navisight {
 			return new Rectangle(pane.Left, pane.Top - height, pane.Width, height);
 		}
 
+		/// <summary>
+		/// Gets the visible panes, top to bottom.
+		/// </summary>
+		private IEnumerable<ExplorerBarPane> VisiblePanes {
+			get {
+				foreach (Control control in Controls) {
+					ExplorerBarPane pane = control as ExplorerBarPane;
+					if (pane != null && pane.Visible)
+						yield return pane;
+				}
+			}
+		}
+
 		private ExplorerBarPane GetPaneAt(Point location) {
-			foreach (Control control in Controls) {
-				ExplorerBarPane pane = control as ExplorerBarPane;
-				if (pane != null && pane.Visible && GetHeaderBounds(pane).Contains(location))
+			foreach (ExplorerBarPane pane in VisiblePanes) {
+				if (GetHeaderBounds(pane).Contains(location))
 					return pane;
 			}
 			return null;
@@ -83,10 +96,7 @@ namespace Garvelix.Navisight {
 		protected override void OnLayout(LayoutEventArgs levent) {
 			base.OnLayout(levent);
 			int y = PaneMargin;
-			foreach (Control control in Controls) {
-				ExplorerBarPane pane = control as ExplorerBarPane;
-				if (pane == null || !pane.Visible)
-					continue;
+			foreach (ExplorerBarPane pane in VisiblePanes) {
 				y += this.renderer.GetPaneHeaderHeight(pane);
 				pane.SetBounds(PaneMargin, y, ClientSize.Width - 2 * PaneMargin, 0, BoundsSpecified.Location | BoundsSpecified.Width);
 				y += pane.Height + PaneMargin;
@@ -102,10 +112,7 @@ namespace Garvelix.Navisight {
 			this.renderer.StartRenderSession(rtl);
 			try {
 				this.renderer.DrawExplorerBarBackground(this, e.Graphics, ClientRectangle);
-				foreach (Control control in Controls) {
-					ExplorerBarPane pane = control as ExplorerBarPane;
-					if (pane == null || !pane.Visible)
-						continue;
+				foreach (ExplorerBarPane pane in VisiblePanes) {
 					DrawItemState state = DrawItemState.None;
 					if (pane.Expanded)
 						state |= DrawItemState.Selected;

@@ -154,8 +154,6 @@ namespace Garvelix.Navisight {
 					control.Visible = this.expanded;
 			}
 			Height = height;
-			if (Parent != null)
-				Parent.PerformLayout();
 			Invalidate();
 		}
 
