@@ -1,5 +1,3 @@
-using System.Windows.Forms;
-
 namespace Garvelix.Navisight {
 	/// <summary>
 	/// Describes the state of a pane animation.

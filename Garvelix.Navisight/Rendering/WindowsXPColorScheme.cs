@@ -1,5 +1,3 @@
-using System.Windows.Forms;
-
 namespace Garvelix.Navisight.Rendering {
 	/// <summary>
 	/// Describes the available color schemes of a <see cref="WindowsXPRenderer"/>.

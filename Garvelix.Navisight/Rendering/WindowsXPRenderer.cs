@@ -578,8 +578,8 @@ namespace Garvelix.Navisight.Rendering {
 
 			// Draw the background for a pane
 			graphics.Clear(primary ? primaryBackgroundColor : secondaryBackgroundColor);
-			using (Pen b = new Pen(primary ? primaryPaneBorderColor : secondaryPaneBorderColor)) {
-				graphics.DrawLines(b,
+			using (Pen borderPen = new Pen(primary ? primaryPaneBorderColor : secondaryPaneBorderColor)) {
+				graphics.DrawLines(borderPen,
 					new Point[] {
 						new Point(bounds.X, bounds.Y),
 						new Point(bounds.X, bounds.Bottom - 1),
@@ -614,7 +614,7 @@ namespace Garvelix.Navisight.Rendering {
 		/// <param name="font">The font to draw the text with.</param>
 		/// <param name="text">The text to draw.</param>
 		/// <param name="state">The drawing state.</param>
-		/// <param name="rtl">if set to <c>true</c> [RT L].</param>
+		/// <param name="rtl">if set to <c>true</c>, draws the header right to left.</param>
 		public void DrawPaneHeader(Graphics graphics, Rectangle bounds, ExplorerBarPaneHeaderType type, Image image, Font font, string text, DrawItemState state, bool rtl) {
 
 			// Control is considered primary if the header is.
@@ -663,32 +663,32 @@ namespace Garvelix.Navisight.Rendering {
 			} else {
 
 				using (LinearGradientBrush b = new LinearGradientBrush(bounds, headerBackgroundColor1, headerBackgroundColor2, LinearGradientMode.Horizontal)) {
-					Blend b2 = new Blend(3);
+					Blend blend = new Blend(3);
 
-					b2.Positions[0] = 0;
-					b2.Factors[0] = 0f;
+					blend.Positions[0] = 0;
+					blend.Factors[0] = 0f;
 
 
-					b2.Positions[1] = (float)headerBlendPos;
-					b2.Factors[1] = 0f;
+					blend.Positions[1] = (float)headerBlendPos;
+					blend.Factors[1] = 0f;
 
-					b2.Positions[2] = 1;
-					b2.Factors[2] = 1f;
+					blend.Positions[2] = 1;
+					blend.Factors[2] = 1f;
 
-					b.Blend = b2;
+					b.Blend = blend;
 
 					graphics.FillPolygon(b, headerPoints);
 				}
 			}
 
 			// Draw the image
-			Rectangle imageBounds = bounds;
+			Rectangle textBounds = bounds;
 
 
 			// Prepare for header area align adjustments
 			if (rtl)
-				imageBounds.X += imageBounds.Height;
-			imageBounds.Width -= imageBounds.Height;
+				textBounds.X += textBounds.Height;
+			textBounds.Width -= textBounds.Height;
 
 
 			if (image != null) {
@@ -706,12 +706,12 @@ namespace Garvelix.Navisight.Rendering {
 			}
 
 			if (!rtl)
-				imageBounds.X += xOffset;
-			imageBounds.Width -= xOffset;
+				textBounds.X += xOffset;
+			textBounds.Width -= xOffset;
 
 
 
-			if (imageBounds.Width > 4) {
+			if (textBounds.Width > 4) {
 				Color textColor;
 				if (primary) {
 					textColor = hot ? primaryHeaderHotTextColor : primaryHeaderTextColor;
@@ -723,22 +723,22 @@ namespace Garvelix.Navisight.Rendering {
 
 				using (Font f = new Font(font, FontStyle.Bold)) {
 					using (SolidBrush b = new SolidBrush(textColor)) {
-						graphics.DrawString(text, f, b, imageBounds, headerFormat);
+						graphics.DrawString(text, f, b, textBounds, headerFormat);
 					}
 				}
 
 			}
 
 			// PaneHeaderButton
-			Rectangle tmp = bounds;
-			int yOffset = tmp.Height / 2 - 8;
-			tmp.Y += yOffset;
-			tmp.X = rtl ? tmp.X + yOffset : tmp.Right - 16 - yOffset;
-			tmp.Size = new Size(16, 16);
+			Rectangle buttonBounds = bounds;
+			int yOffset = buttonBounds.Height / 2 - 8;
+			buttonBounds.Y += yOffset;
+			buttonBounds.X = rtl ? buttonBounds.X + yOffset : buttonBounds.Right - 16 - yOffset;
+			buttonBounds.Size = new Size(16, 16);
 
 
 
-			DrawPaneHeaderButton(graphics, tmp, type, state);
+			DrawPaneHeaderButton(graphics, buttonBounds, type, state);
 
 
 
@@ -774,8 +774,7 @@ namespace Garvelix.Navisight.Rendering {
 
 
 
-				Color shadowColor = Color.FromArgb(20, Color.Black);
-				using (SolidBrush shadowBrush = new SolidBrush(shadowColor)) {
+				using (SolidBrush shadowBrush = new SolidBrush(Color.FromArgb(20, Color.Black))) {
 					graphics.FillEllipse(shadowBrush, shadowBounds);
 				}
 
